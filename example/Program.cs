@@ -70,8 +70,12 @@ boxSettings.m_IsForcingToStand = true;
 boxSettings.m_NewOrientation = Vector3.zero;
 scene.Add(secureBox);
 
-void Print(string what) => Console.WriteLine($"==> {what}: position {player.transform.position}, velocity {body.velocity}, " +
-    $"up {player.transform.up}, camera {camera.transform.localEulerAngles}, platform {platform.transform.position}");
+void Print(string what)
+{
+    float pitch = camera.transform.localEulerAngles.x;
+    Console.WriteLine($"==> {what}: position {player.transform.position}, velocity {body.velocity}, up {player.transform.up}, " +
+        $"camera pitch {(pitch > 180 ? 360 : 0) - pitch:F2}, platform {platform.transform.position}");
+}
 
 foreach (GameObject gameObject in scene)
     gameObject.SendMessage("Start");
