@@ -283,7 +283,7 @@ public class ChanginRigidBody : MonoBehaviour
     {
         // Each step slerps from the rotation at start toward the target by the share of steps
         // done.
-        if (transform.eulerAngles != m_WantedRotation && isChangingPlane)
+        if (transform.eulerAngles != m_NewRotation.eulerAngles && isChangingPlane)
         {
             transform.rotation = Quaternion.Slerp(changingPlaneRotation, m_NewRotation, nbStepChangingPlane / nbStepChangingPlaneNeeded);
             nbStepChangingPlane++;

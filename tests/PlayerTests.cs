@@ -100,6 +100,10 @@ public class PlayerTests
         GameObject wall = level.Box("Wall", new Vector3(0, 5, 10.5f), new Vector3(20, 10, 1));
         level.player.transform.position = new Vector3(0, 1.5f, 9.5f);
         level.Start();
+        // A turn refused while airborne must not stop the next one.
+        level.controller.isGrounded = false;
+        level.player.SendMessage("OnCollisionEnter", Contact(new GameObject("Back"), new Vector3(0, 1, 9), new Vector3(0, 2, 9)));
+        level.controller.isGrounded = true;
         level.player.SendMessage("OnCollisionEnter", Contact(wall, new Vector3(0, 1, 10), new Vector3(0, 2, 10)));
 
         level.Steps(3);
