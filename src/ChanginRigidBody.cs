@@ -307,18 +307,18 @@ public class ChanginRigidBody : MonoBehaviour
     {
         // GetContacts fills only as many entries as the array holds, so at most two points are
         // read.
-        ContactPoint[] vb = new ContactPoint[2];
+        ContactPoint[] contactPoints = new ContactPoint[2];
         if (collision.contactCount == 2)
         {
-            collision.GetContacts(vb);
-            Debug.Log("<<<<<<<<<>>>>>>>>>Info collision " + (vb[0].point == vb[1].point) + vb[0].point + vb[1].point);
+            collision.GetContacts(contactPoints);
+            Debug.Log("<<<<<<<<<>>>>>>>>>Info collision " + (contactPoints[0].point == contactPoints[1].point) + contactPoints[0].point + contactPoints[1].point);
 
-            if (vb[0].point != vb[1].point)
+            if (contactPoints[0].point != contactPoints[1].point)
             {
 
                 Debug.Log(" -------------------------------------");
-                Debug.Log(" Info collision " + collision.gameObject.name + " NB : " + collision.GetContacts(vb));
-                foreach (ContactPoint contactPoint in vb)
+                Debug.Log(" Info collision " + collision.gameObject.name + " NB : " + collision.GetContacts(contactPoints));
+                foreach (ContactPoint contactPoint in contactPoints)
                 {
                     Debug.Log(" Info collision contact point : " + contactPoint.point);
                     Debug.DrawLine(transform.position, contactPoint.point, Color.blue, 5f);
@@ -326,30 +326,30 @@ public class ChanginRigidBody : MonoBehaviour
 
                 // Zeroes the coordinate of the first contact point that lies along the body's up
                 // axis, keeping the other two; with up = (0,1,0), point (3,2,5) becomes (3,0,5).
-                Vector3 contactPointzero_HaveToBeZero = new Vector3(vb[0].point.x * -(Mathf.Abs(transform.up.x) - 1), vb[0].point.y * -(Mathf.Abs(transform.up.y) - 1), vb[0].point.z * -(Mathf.Abs(transform.up.z) - 1));
+                Vector3 contactPointzero_HaveToBeZero = new Vector3(contactPoints[0].point.x * -(Mathf.Abs(transform.up.x) - 1), contactPoints[0].point.y * -(Mathf.Abs(transform.up.y) - 1), contactPoints[0].point.z * -(Mathf.Abs(transform.up.z) - 1));
                 Debug.Log(" Info collision fr " + (transform.right + transform.forward) + (transform.right + transform.forward).normalized + (transform.position - contactPointzero_HaveToBeZero));
 
                 if (m_ReactToCollision)
                 {
-                    float v_sculX = transform.position.x - contactPointzero_HaveToBeZero.x;
-                    float v_sculY = transform.position.y - contactPointzero_HaveToBeZero.y;
-                    float v_sculZ = transform.position.z - contactPointzero_HaveToBeZero.z;
+                    float v_OffsetX = transform.position.x - contactPointzero_HaveToBeZero.x;
+                    float v_OffsetY = transform.position.y - contactPointzero_HaveToBeZero.y;
+                    float v_OffsetZ = transform.position.z - contactPointzero_HaveToBeZero.z;
 
 
                     // Removes the up-axis part of the offset, leaving only the horizontal offset
                     // from body to contact.
-                    v_sculX -= v_sculX * Mathf.Abs(transform.up.x);
-                    v_sculY -= v_sculY * Mathf.Abs(transform.up.y);
-                    v_sculZ -= v_sculZ * Mathf.Abs(transform.up.z);
+                    v_OffsetX -= v_OffsetX * Mathf.Abs(transform.up.x);
+                    v_OffsetY -= v_OffsetY * Mathf.Abs(transform.up.y);
+                    v_OffsetZ -= v_OffsetZ * Mathf.Abs(transform.up.z);
 
-                    Debug.Log(" Info collision x : " + v_sculX + " y : " + v_sculY + " z : " + v_sculZ);
+                    Debug.Log(" Info collision x : " + v_OffsetX + " y : " + v_OffsetY + " z : " + v_OffsetZ);
 
 
                     //X
                     if (transform.up.x > 0.5f)
                     {
                         Debug.Log(" Info collision transform.up.x > 0 " + transform.up.x);
-                        if (v_sculY < -0.001 && v_sculZ < 0.001 && v_sculZ > -0.001 && v_sculX < 0.001 && v_sculX > -0.001)
+                        if (v_OffsetY < -0.001 && v_OffsetZ < 0.001 && v_OffsetZ > -0.001 && v_OffsetX < 0.001 && v_OffsetX > -0.001)
                         {
                             // m_WantedRotation is updated before the turn request, even when
                             // InitierRotationPlan refuses it.
@@ -357,21 +357,21 @@ public class ChanginRigidBody : MonoBehaviour
                             Debug.Log(" <<<<<<<<<<<<<<< Info collision rotationZneg90 >>>>>>>>>>>>>>>>" + m_WantedRotation);
                             InitierRotationPlan(rotationZneg90);
                         }
-                        if (v_sculY > 0.001 && v_sculZ < 0.001 && v_sculZ > -0.001 && v_sculX < 0.001 && v_sculX > -0.001)
+                        if (v_OffsetY > 0.001 && v_OffsetZ < 0.001 && v_OffsetZ > -0.001 && v_OffsetX < 0.001 && v_OffsetX > -0.001)
                         {
                             m_WantedRotation = m_WantedRotation + new Vector3(0, 0, -90);
                             Debug.Log(" <<<<<<<<<<<<<<< Info collision rotationZ90 >>>>>>>>>>>>>>>> " + m_WantedRotation);
                             InitierRotationPlan(rotationZ90);
                         }
 
-                        if (v_sculZ < -0.001 && v_sculX < 0.001 && v_sculX > -0.001 && v_sculY < 0.001 && v_sculY > -0.001)
+                        if (v_OffsetZ < -0.001 && v_OffsetX < 0.001 && v_OffsetX > -0.001 && v_OffsetY < 0.001 && v_OffsetY > -0.001)
                         {
                             m_WantedRotation = m_WantedRotation + new Vector3(-90, 0, 0);
                             Debug.Log(" <<<<<<<<<<<<<<< Info collision rotationY90 >>>>>>>>>>>>>>>> " + m_WantedRotation);
                             InitierRotationPlan(rotationY90);
 
                         }
-                        if (v_sculZ > 0.001 && v_sculX < 0.001 && v_sculX > -0.001 && v_sculY < 0.001 && v_sculY > -0.001)
+                        if (v_OffsetZ > 0.001 && v_OffsetX < 0.001 && v_OffsetX > -0.001 && v_OffsetY < 0.001 && v_OffsetY > -0.001)
                         {
                             m_WantedRotation = m_WantedRotation + new Vector3(90, 0, 0);
                             Debug.Log("<<<<<<<<<<<<<<< Info collision rotationYneg90>>>>>>>>>>>>>>>> " + m_WantedRotation);
@@ -386,27 +386,27 @@ public class ChanginRigidBody : MonoBehaviour
                     if (transform.up.y > 0.5f)
                     {
                         Debug.Log(" Info collision transform.up.y > 0 " + transform.up.y);
-                        if (v_sculX < -0.001 && v_sculZ < 0.001 && v_sculZ > -0.001 && v_sculY < 0.001 && v_sculY > -0.001)
+                        if (v_OffsetX < -0.001 && v_OffsetZ < 0.001 && v_OffsetZ > -0.001 && v_OffsetY < 0.001 && v_OffsetY > -0.001)
                         {
                             m_WantedRotation = m_WantedRotation + new Vector3(0, 0, 90);
                             Debug.Log(" Info collision rotationZ90 " + m_WantedRotation);
                             InitierRotationPlan(rotationZ90);
                         }
-                        if (v_sculX > 0.001 && v_sculZ < 0.001 && v_sculZ > -0.001 && v_sculY < 0.001 && v_sculY > -0.001)
+                        if (v_OffsetX > 0.001 && v_OffsetZ < 0.001 && v_OffsetZ > -0.001 && v_OffsetY < 0.001 && v_OffsetY > -0.001)
                         {
                             m_WantedRotation = m_WantedRotation + new Vector3(0, 0, -90);
                             Debug.Log(" Info collision rotationZneg90 " + m_WantedRotation);
                             InitierRotationPlan(rotationZneg90);
                         }
 
-                        if (v_sculZ < -0.001 && v_sculX < 0.001 && v_sculX > -0.001 && v_sculY < 0.001 && v_sculY > -0.001)
+                        if (v_OffsetZ < -0.001 && v_OffsetX < 0.001 && v_OffsetX > -0.001 && v_OffsetY < 0.001 && v_OffsetY > -0.001)
                         {
                             m_WantedRotation = m_WantedRotation + new Vector3(-90, 0, 0);
                             Debug.Log(" Info collision rotationXneg90 " + m_WantedRotation);
                             InitierRotationPlan(rotationXneg90);
 
                         }
-                        if (v_sculZ > 0.001 && v_sculX < 0.001 && v_sculX > -0.001 && v_sculY < 0.001 && v_sculY > -0.001)
+                        if (v_OffsetZ > 0.001 && v_OffsetX < 0.001 && v_OffsetX > -0.001 && v_OffsetY < 0.001 && v_OffsetY > -0.001)
                         {
                             m_WantedRotation = m_WantedRotation + new Vector3(90, 0, 0);
                             Debug.Log(" Info collision rotationX90 " + m_WantedRotation);
@@ -421,27 +421,27 @@ public class ChanginRigidBody : MonoBehaviour
                     if (transform.up.z > 0.5f)
                     {
                         Debug.Log(" Info collision transform.up.z > 0 " + transform.up.z);
-                        if (v_sculY < -0.001 && v_sculZ < 0.001 && v_sculZ > -0.001 && v_sculX < 0.001 && v_sculX > -0.001)
+                        if (v_OffsetY < -0.001 && v_OffsetZ < 0.001 && v_OffsetZ > -0.001 && v_OffsetX < 0.001 && v_OffsetX > -0.001)
                         {
                             m_WantedRotation = m_WantedRotation + new Vector3(0, 0, 90);
                             Debug.Log(" <<<<<<<<<<<<<<< Info collision rotationX90 >>>>>>>>>>>>>>>>" + m_WantedRotation);
                             InitierRotationPlan(rotationX90);
                         }
-                        if (v_sculY > 0.001 && v_sculZ < 0.001 && v_sculZ > -0.001 && v_sculX < 0.001 && v_sculX > -0.001)
+                        if (v_OffsetY > 0.001 && v_OffsetZ < 0.001 && v_OffsetZ > -0.001 && v_OffsetX < 0.001 && v_OffsetX > -0.001)
                         {
                             m_WantedRotation = m_WantedRotation + new Vector3(0, 0, -90);
                             Debug.Log(" <<<<<<<<<<<<<<< Info collision rotationXneg90 >>>>>>>>>>>>>>>> " + m_WantedRotation);
                             InitierRotationPlan(rotationXneg90);
                         }
 
-                        if (v_sculX < -0.001 && v_sculZ < 0.001 && v_sculZ > -0.001 && v_sculY < 0.001 && v_sculY > -0.001)
+                        if (v_OffsetX < -0.001 && v_OffsetZ < 0.001 && v_OffsetZ > -0.001 && v_OffsetY < 0.001 && v_OffsetY > -0.001)
                         {
                             m_WantedRotation = m_WantedRotation + new Vector3(-90, 0, 0);
                             Debug.Log(" <<<<<<<<<<<<<<< Info collision rotationYneg90 >>>>>>>>>>>>>>>> " + m_WantedRotation);
                             InitierRotationPlan(rotationYneg90);
 
                         }
-                        if (v_sculX > 0.001 && v_sculZ < 0.001 && v_sculZ > -0.001 && v_sculY < 0.001 && v_sculY > -0.001)
+                        if (v_OffsetX > 0.001 && v_OffsetZ < 0.001 && v_OffsetZ > -0.001 && v_OffsetY < 0.001 && v_OffsetY > -0.001)
                         {
                             m_WantedRotation = m_WantedRotation + new Vector3(90, 0, 0);
                             Debug.Log("<<<<<<<<<<<<<<< Info collision rotationY90>>>>>>>>>>>>>>>> " + m_WantedRotation);
@@ -454,27 +454,27 @@ public class ChanginRigidBody : MonoBehaviour
                     if (transform.up.x < -0.5f)
                     {
                         Debug.Log(" Info collision transform.up.x < 0 " + transform.up.x);
-                        if (v_sculY < -0.001 && v_sculZ < 0.001 && v_sculZ > -0.001 && v_sculX < 0.001 && v_sculX > -0.001)
+                        if (v_OffsetY < -0.001 && v_OffsetZ < 0.001 && v_OffsetZ > -0.001 && v_OffsetX < 0.001 && v_OffsetX > -0.001)
                         {
                             m_WantedRotation = m_WantedRotation + new Vector3(0, 0, 90);
                             Debug.Log(" <<<<<<<<<<<<<<< Info collision rotationZ90 >>>>>>>>>>>>>>>>" + m_WantedRotation);
                             InitierRotationPlan(rotationZ90);
                         }
-                        if (v_sculY > 0.001 && v_sculZ < 0.001 && v_sculZ > -0.001 && v_sculX < 0.001 && v_sculX > -0.001)
+                        if (v_OffsetY > 0.001 && v_OffsetZ < 0.001 && v_OffsetZ > -0.001 && v_OffsetX < 0.001 && v_OffsetX > -0.001)
                         {
                             m_WantedRotation = m_WantedRotation + new Vector3(0, 0, -90);
                             Debug.Log(" <<<<<<<<<<<<<<< Info collision rotationZneg90 >>>>>>>>>>>>>>>> " + m_WantedRotation);
                             InitierRotationPlan(rotationZneg90);
                         }
 
-                        if (v_sculZ < -0.001 && v_sculX < 0.001 && v_sculX > -0.001 && v_sculY < 0.001 && v_sculY > -0.001)
+                        if (v_OffsetZ < -0.001 && v_OffsetX < 0.001 && v_OffsetX > -0.001 && v_OffsetY < 0.001 && v_OffsetY > -0.001)
                         {
                             m_WantedRotation = m_WantedRotation + new Vector3(-90, 0, 0);
                             Debug.Log(" <<<<<<<<<<<<<<< Info collision rotationYneg90 >>>>>>>>>>>>>>>> " + m_WantedRotation);
                             InitierRotationPlan(rotationYneg90);
 
                         }
-                        if (v_sculZ > 0.001 && v_sculX < 0.001 && v_sculX > -0.001 && v_sculY < 0.001 && v_sculY > -0.001)
+                        if (v_OffsetZ > 0.001 && v_OffsetX < 0.001 && v_OffsetX > -0.001 && v_OffsetY < 0.001 && v_OffsetY > -0.001)
                         {
                             m_WantedRotation = m_WantedRotation + new Vector3(90, 0, 0);
                             Debug.Log("<<<<<<<<<<<<<<< Info collision rotationY90>>>>>>>>>>>>>>>> " + m_WantedRotation);
@@ -486,27 +486,27 @@ public class ChanginRigidBody : MonoBehaviour
                     if (transform.up.y < -0.5f)
                     {
                         Debug.Log(" Info collision transform.up.y > 0 " + transform.up.y);
-                        if (v_sculX < -0.001 && v_sculZ < 0.001 && v_sculZ > -0.001 && v_sculY < 0.001 && v_sculY > -0.001)
+                        if (v_OffsetX < -0.001 && v_OffsetZ < 0.001 && v_OffsetZ > -0.001 && v_OffsetY < 0.001 && v_OffsetY > -0.001)
                         {
                             m_WantedRotation = m_WantedRotation + new Vector3(0, 0, 90);
                             Debug.Log(" Info collision rotationZneg90 " + m_WantedRotation);
                             InitierRotationPlan(rotationZneg90);
                         }
-                        if (v_sculX > 0.001 && v_sculZ < 0.001 && v_sculZ > -0.001 && v_sculY < 0.001 && v_sculY > -0.001)
+                        if (v_OffsetX > 0.001 && v_OffsetZ < 0.001 && v_OffsetZ > -0.001 && v_OffsetY < 0.001 && v_OffsetY > -0.001)
                         {
                             m_WantedRotation = m_WantedRotation + new Vector3(0, 0, -90);
                             Debug.Log(" Info collision rotationZ90 " + m_WantedRotation);
                             InitierRotationPlan(rotationZ90);
                         }
 
-                        if (v_sculZ < -0.001 && v_sculX < 0.001 && v_sculX > -0.001 && v_sculY < 0.001 && v_sculY > -0.001)
+                        if (v_OffsetZ < -0.001 && v_OffsetX < 0.001 && v_OffsetX > -0.001 && v_OffsetY < 0.001 && v_OffsetY > -0.001)
                         {
                             m_WantedRotation = m_WantedRotation + new Vector3(-90, 0, 0);
                             Debug.Log(" Info collision rotationX90 " + m_WantedRotation);
                             InitierRotationPlan(rotationX90);
 
                         }
-                        if (v_sculZ > 0.001 && v_sculX < 0.001 && v_sculX > -0.001 && v_sculY < 0.001 && v_sculY > -0.001)
+                        if (v_OffsetZ > 0.001 && v_OffsetX < 0.001 && v_OffsetX > -0.001 && v_OffsetY < 0.001 && v_OffsetY > -0.001)
                         {
                             m_WantedRotation = m_WantedRotation + new Vector3(90, 0, 0);
                             Debug.Log(" Info collision rotationXneg90 " + m_WantedRotation);
@@ -520,27 +520,27 @@ public class ChanginRigidBody : MonoBehaviour
                     if (transform.up.z < -0.5f)
                     {
                         Debug.Log(" Info collision transform.up.z > 0 " + transform.up.z);
-                        if (v_sculY < -0.001 && v_sculZ < 0.001 && v_sculZ > -0.001 && v_sculX < 0.001 && v_sculX > -0.001)
+                        if (v_OffsetY < -0.001 && v_OffsetZ < 0.001 && v_OffsetZ > -0.001 && v_OffsetX < 0.001 && v_OffsetX > -0.001)
                         {
                             m_WantedRotation = m_WantedRotation + new Vector3(0, 0, 90);
                             Debug.Log(" <<<<<<<<<<<<<<< Info collision rotationXneg90 >>>>>>>>>>>>>>>>" + m_WantedRotation);
                             InitierRotationPlan(rotationXneg90);
                         }
-                        if (v_sculY > 0.001 && v_sculZ < 0.001 && v_sculZ > -0.001 && v_sculX < 0.001 && v_sculX > -0.001)
+                        if (v_OffsetY > 0.001 && v_OffsetZ < 0.001 && v_OffsetZ > -0.001 && v_OffsetX < 0.001 && v_OffsetX > -0.001)
                         {
                             m_WantedRotation = m_WantedRotation + new Vector3(0, 0, -90);
                             Debug.Log(" <<<<<<<<<<<<<<< Info collision rotationX90 >>>>>>>>>>>>>>>> " + m_WantedRotation);
                             InitierRotationPlan(rotationX90);
                         }
 
-                        if (v_sculX < -0.001 && v_sculZ < 0.001 && v_sculZ > -0.001 && v_sculY < 0.001 && v_sculY > -0.001)
+                        if (v_OffsetX < -0.001 && v_OffsetZ < 0.001 && v_OffsetZ > -0.001 && v_OffsetY < 0.001 && v_OffsetY > -0.001)
                         {
                             m_WantedRotation = m_WantedRotation + new Vector3(-90, 0, 0);
                             Debug.Log(" <<<<<<<<<<<<<<< Info collision rotationY90 >>>>>>>>>>>>>>>> " + m_WantedRotation);
                             InitierRotationPlan(rotationY90);
 
                         }
-                        if (v_sculX > 0.001 && v_sculZ < 0.001 && v_sculZ > -0.001 && v_sculY < 0.001 && v_sculY > -0.001)
+                        if (v_OffsetX > 0.001 && v_OffsetZ < 0.001 && v_OffsetZ > -0.001 && v_OffsetY < 0.001 && v_OffsetY > -0.001)
                         {
                             m_WantedRotation = m_WantedRotation + new Vector3(90, 0, 0);
                             Debug.Log("<<<<<<<<<<<<<<< Info collision rotationYneg90>>>>>>>>>>>>>>>> " + m_WantedRotation);
