@@ -162,7 +162,7 @@ public class ChanginRigidBody : MonoBehaviour
         if (CrossPlatformInputManager.GetAxis("Mouse X") != 0)
         {
             Vector3 mouvementCamera = (new Vector3(0, CrossPlatformInputManager.GetAxis("Mouse X"), 0))
-                                                                * rotationSpeed * (float)sensX;
+                                                                * rotationSpeed * sensX;
             rigBod.MoveRotation(rigBod.rotation * Quaternion.Euler(mouvementCamera));
         }
 
@@ -582,7 +582,7 @@ public class ChanginRigidBody : MonoBehaviour
     private bool IsGrounded()
     {
         RaycastHit hit;
-        Vector3 groundCheck = Quaternion.Euler(new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, transform.eulerAngles.z)) * (-relativeUp * 2);
+        Vector3 groundCheck = Quaternion.Euler(transform.eulerAngles) * (-relativeUp * 2);
         Debug.DrawLine(transform.position, transform.position + groundCheck, Color.red, 1);
 
         if (!isGrounded)
